@@ -224,9 +224,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Behaviour : Component { }
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal bool awoken, started;
 
@@ -303,7 +301,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Looks straight down: screen x and y are world x and z, and screen z the depth.</summary>
-	public class Camera : Behaviour
+	public class Camera : Component
 	{
 		public static Camera main
 		{
