@@ -14,11 +14,6 @@ public class GameTests : Scene
 
 	static Done_PlayerController Ship { get { return Program.Find<Done_PlayerController>(); } }
 
-	static int Count(string name)
-	{
-		return Engine.objects.Count(go => go.activeInHierarchy && go.name == name);
-	}
-
 	[Fact]
 	public void G1_FireSpawnsAShotEachFireRate()
 	{
@@ -75,7 +70,7 @@ public class GameTests : Scene
 		Assert.Equal(1, game.moreBullet);
 		Assert.Equal("Max : 2", game.maxText.text);
 		Run("hit GetCover");
-		Assert.True(game.cover && Shown("Shield"));
+		Assert.True(game.cover && Count("Shield") == 1);
 		Run("hit FireRate");
 		Assert.Equal(0.2f, game.playerFireRate, 5);
 		Assert.Equal(0, Count("MoreBullet") + Count("GetCover") + Count("FireRate"));
@@ -113,7 +108,7 @@ public class GameTests : Scene
 			Assert.Equal(new Vector3(2, 0, 1).ToString(), Ship.transform.position.ToString());
 			Assert.Equal(0, Count("Player" + n));
 		}
-		Assert.False(Shown("Shield"));
+		Assert.Equal(0, Count("Shield"));
 	}
 
 	[Fact]
@@ -129,9 +124,10 @@ public class GameTests : Scene
 	{
 		Run("hit GetCover");
 		Run("wait 6.9");
-		Assert.True(game.cover && Shown("Shield"));
+		Assert.True(game.cover && Count("Shield") == 1);
 		Run("wait 0.2");
-		Assert.False(game.cover || Shown("Shield"));
+		Assert.False(game.cover);
+		Assert.Equal(0, Count("Shield"));
 	}
 
 	[Fact]

@@ -30,9 +30,9 @@ public abstract class Scene
 		Program.Run(line);
 	}
 
-	protected static bool Shown(string name)
+	protected static int Count(string name)
 	{
-		return Engine.objects.Any(go => go.activeInHierarchy && go.name == name);
+		return Engine.objects.Count(go => go.activeInHierarchy && go.name == name);
 	}
 
 	protected int Printed(string line)
