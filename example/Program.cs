@@ -87,8 +87,9 @@ public static class Program
 		game.playerShip = Enumerable.Range(0, 10).Select(i =>
 		{
 			var ship = Make("Ship" + (i + 1), i == 0);
-			Make("Shield", false).transform.SetParent(ship.transform);
-			ship.transform.GetChild(0).gameObject.AddComponent<OnOffCover>();
+			var shield = Make("Shield", false);
+			shield.transform.SetParent(ship.transform);
+			shield.AddComponent<OnOffCover>();
 			var spawn = Make("ShotSpawn");
 			spawn.transform.SetParent(ship.transform);
 			spawn.transform.position = new Vector3(0, 0, 1);

@@ -58,9 +58,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				if (owner.gameObject.activeInHierarchy && routine.Current is YieldInstruction wait && !wait.Done())
-					return;
-				if (owner.gameObject.activeInHierarchy && routine.MoveNext())
+				if (owner.gameObject.activeInHierarchy && (routine.Current is YieldInstruction wait && !wait.Done() || routine.MoveNext()))
 					return;
 			}
 			catch (Exception e)

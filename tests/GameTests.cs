@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -134,13 +135,12 @@ public class GameTests : Scene
 	public void G6_FirstBulletDropsAReward()
 	{
 		var plane = Program.Find<RewardPlane>();
+		Func<GameObject> dropped = () => Assert.Single(Engine.objects, go => go.activeInHierarchy && plane.reward.Any(r => r.tag == go.tag));
 		Run("shoot");
-		var dropped = Engine.objects.Where(go => go.activeInHierarchy && plane.reward.Any(r => r.tag == go.tag)).ToList();
-		Assert.Single(dropped);
-		Assert.Equal(plane.transform.position.ToString(), dropped[0].transform.position.ToString());
-		Assert.Equal(plane.reward[game.shipNo].tag, dropped[0].tag);
+		Assert.Equal(plane.transform.position.ToString(), dropped().transform.position.ToString());
+		Assert.Equal(plane.reward[game.shipNo].tag, dropped().tag);
 		Run("shoot");
-		Assert.Equal(1, Engine.objects.Count(go => go.activeInHierarchy && plane.reward.Any(r => r.tag == go.tag)));
+		dropped();
 	}
 
 	[Fact]
