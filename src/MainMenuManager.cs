@@ -163,6 +163,7 @@ public class MainMenuManager : MonoBehaviour {
 		{
 
 			nextButton.SetActive(false);
+			previousButton.SetActive(true);
 
 	
 		}
@@ -208,6 +209,7 @@ public class MainMenuManager : MonoBehaviour {
 		if(shipNo == 0)
 		{
 			previousButton.SetActive(false);
+			nextButton.SetActive(true);
 			
 
 		}else if(shipNo == playerShip.Length - 1)

@@ -61,7 +61,7 @@ public class MenuTests : Scene
 	}
 
 	[Fact]
-	public void ArrowsHideAtBothEnds()
+	public void ArrowsHideAtBothEndsAndTheOtherShows()
 	{
 		PlayerPrefs.SetInt("Ship", 3);
 		Run("click PlayClick");
@@ -71,6 +71,11 @@ public class MenuTests : Scene
 		for (int i = 0; i < 4; i++)
 			Run("click Previous");
 		Assert.True(Menu.playerShip[0].activeSelf && !Menu.previousButton.activeSelf);
+		Menu.playerShip = Menu.playerShip.Take(2).ToArray();
+		Run("click Next");
+		Assert.True(Menu.previousButton.activeSelf && !Menu.nextButton.activeSelf);
+		Run("click Previous");
+		Assert.True(Menu.nextButton.activeSelf && !Menu.previousButton.activeSelf);
 	}
 
 	[Fact]
