@@ -46,7 +46,7 @@ public class AdmobManager : MonoBehaviour
         rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
         rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;        
         // When offline at start, nothing is requested here, so interstitial and bannerView stay
-        // null.
+        // null until ShowInterstial or ShowBanner requests them.
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
             RequestBanner();
@@ -131,6 +131,10 @@ public class AdmobManager : MonoBehaviour
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
+            if (bannerView == null)
+            {
+                RequestBanner();
+            }
             StartCoroutine(ShowBanner1());
         }
     }
@@ -151,6 +155,10 @@ public class AdmobManager : MonoBehaviour
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
+            if (interstitial == null)
+            {
+                RequestInterstitial();
+            }
             StartCoroutine(ShowInterstial1());
         }
     }
@@ -165,7 +173,10 @@ public class AdmobManager : MonoBehaviour
     }
     public void DestroyBanerAd()
     {
-        bannerView.Destroy();
+        if (bannerView != null)
+        {
+            bannerView.Destroy();
+        }
     }
     public void HideBanner1()
     {

@@ -60,10 +60,17 @@ public class AdsTests : Scene
 	}
 
 	[Fact]
-	public void HideBannerWithNoBannerIsSilent()
+	public void AfterAnOfflineStartNoBannerIsSilentAndAdsShowOnceOnline()
 	{
 		Open(online: false);
 		Ads.HideBanner1();
+		Ads.DestroyBanerAd();
+		Run("online on");
+		Ads.ShowInterstial();
+		Ads.ShowBanner();
+		Run("wait 3.1");
+		Assert.Equal(1, Printed("InterstitialAd interstitial-id on screen"));
+		Assert.Equal(1, Printed("BannerView banner-id shown"));
 	}
 
 	[Fact]
