@@ -56,8 +56,12 @@ public class AdmobManager : MonoBehaviour
     }
     private void RequestInterstitial()
     {
-        // Each request builds a new InterstitialAd, and its handlers start the next request after
-        // a close or a failure.
+        // Each request destroys the previous InterstitialAd and builds a new one, and its handlers
+        // start the next request after a close or a failure.
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(InterstitialId);
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.OnAdFailedToLoad += HandleFaileToLoadInterstitial;

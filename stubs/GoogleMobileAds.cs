@@ -71,6 +71,9 @@ namespace GoogleMobileAds.Api
 			if (PutOnScreen())
 				Close();
 		}
+
+		/// <summary>Releases the ad; after its close nothing of it is on screen, so nothing prints.</summary>
+		public void Destroy() { }
 	}
 
 	public class BannerView : Ad
