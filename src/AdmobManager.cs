@@ -64,7 +64,7 @@ public class AdmobManager : MonoBehaviour
         }
         interstitial = new InterstitialAd(InterstitialId);
         AdRequest request = new AdRequest.Builder().Build();
-        interstitial.OnAdFailedToLoad += HandleFaileToLoadInterstitial;
+        interstitial.OnAdFailedToLoad += HandleFailedToLoadInterstitial;
         interstitial.OnAdClosed += HandleOnAdClosed;
         interstitial.LoadAd(request);
     }
@@ -73,11 +73,11 @@ public class AdmobManager : MonoBehaviour
         bannerView = new BannerView(BannerId, AdSize.Banner, AdPosition.Top);
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
-        bannerView.OnAdFailedToLoad += HanleBannerFailedToLoad;
+        bannerView.OnAdFailedToLoad += HandleBannerFailedToLoad;
         // The banner stays hidden after loading until ShowBanner shows it three seconds later.
         bannerView.Hide();
     }
-    public void HanleBannerFailedToLoad(object static1, AdFailedToLoadEventArgs arg)
+    public void HandleBannerFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         ShowBanner();    
     }
@@ -117,10 +117,10 @@ public class AdmobManager : MonoBehaviour
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
-            StartCoroutine(ShowRewardAdd1());
+            StartCoroutine(ShowRewardVideoWhenLoaded());
         }
     }
-    IEnumerator ShowRewardAdd1()
+    IEnumerator ShowRewardVideoWhenLoaded()
     {
         // Waits with no time limit, then rechecks after the short pause, so Show is only called on
         // an ad that still reports loaded.
@@ -139,15 +139,15 @@ public class AdmobManager : MonoBehaviour
             {
                 RequestBanner();
             }
-            StartCoroutine(ShowBanner1());
+            StartCoroutine(ShowBannerAfterDelay());
         }
     }
-    IEnumerator ShowBanner1()
+    IEnumerator ShowBannerAfterDelay()
     {
         yield return new WaitForSeconds(3);
         bannerView.Show();
     }
-    public void HandleFaileToLoadInterstitial(object sender, AdFailedToLoadEventArgs args)
+    public void HandleFailedToLoadInterstitial(object sender, AdFailedToLoadEventArgs args)
     {
         RequestInterstitial();
     }
@@ -163,10 +163,10 @@ public class AdmobManager : MonoBehaviour
             {
                 RequestInterstitial();
             }
-            StartCoroutine(ShowInterstial1());
+            StartCoroutine(ShowInterstitialWhenLoaded());
         }
     }
-    IEnumerator ShowInterstial1()
+    IEnumerator ShowInterstitialWhenLoaded()
     {
         yield return new WaitUntil(() => { return interstitial.IsLoaded(); });
         yield return new WaitForSeconds(0.1f);

@@ -50,7 +50,7 @@ public class AdsTests : Scene
 		Assert.Equal(0, Printed("BannerView banner-id shown"));
 		Run("wait 0.2");
 		Assert.Equal(1, Printed("BannerView banner-id shown"));
-		Ads.HanleBannerFailedToLoad(null, new AdFailedToLoadEventArgs());
+		Ads.HandleBannerFailedToLoad(null, new AdFailedToLoadEventArgs());
 		Run("wait 3.1");
 		Assert.Equal(2, Printed("BannerView banner-id shown"));
 		Ads.HideBanner1();
