@@ -76,8 +76,8 @@ public class Done_PlayerController : MonoBehaviour
 				
 			// The lerp factor is deltaTime*8, capped at 1. At a 0.02 s step the ship covers 16% of
 			// the remaining distance per step.
-			float speed = Mathf.Min(Time.deltaTime * 8.0f, 1.0f);
-			transform.position = Vector3.Lerp(transform.position, targetPosition, speed);
+			float lerpFactor = Mathf.Min(Time.deltaTime * 8.0f, 1.0f);
+			transform.position = Vector3.Lerp(transform.position, targetPosition, lerpFactor);
 		}
 
 

@@ -4,12 +4,12 @@ public class RewardPlane : MonoBehaviour {
 
 	public GameObject[] reward;
 
-	private int no;
+	private int rewardsDropped;
 
 	void OnTriggerEnter(Collider other)
 	{
 		// Only the first bullet hit spawns a reward.
-		if(no == 0)
+		if(rewardsDropped == 0)
 		{
 			if(other.tag == "Bullet")
 			{
@@ -29,7 +29,7 @@ public class RewardPlane : MonoBehaviour {
 					}
 				}
 				Instantiate(reward[i], transform.position, Quaternion.identity);
-				no = 1;
+				rewardsDropped = 1;
 			}
 		}
 	}
