@@ -10,7 +10,7 @@ public class AdsTests : Scene
 	static AdmobManager Ads { get { return AdmobManager.Instance; } }
 
 	[Fact]
-	public void A1_OneManagerIsKept()
+	public void OneManagerIsKept()
 	{
 		var first = Ads;
 		SceneManager.LoadScene("Menu");
@@ -19,7 +19,7 @@ public class AdsTests : Scene
 	}
 
 	[Fact]
-	public void A2_StartRequestsEveryAd()
+	public void StartRequestsEveryAd()
 	{
 		Assert.Equal(1, Printed("BannerView banner-id hidden"));
 		Run("wait 0");
@@ -43,7 +43,7 @@ public class AdsTests : Scene
 	}
 
 	[Fact]
-	public void A3_BannerShowsThreeSecondsLater()
+	public void BannerShowsThreeSecondsLater()
 	{
 		Ads.ShowBanner();
 		Run("wait 2.9");
@@ -74,7 +74,7 @@ public class AdsTests : Scene
 	}
 
 	[Fact]
-	public void A4_InterstitialShowsOnceLoadedAndIsRequestedAgain()
+	public void InterstitialShowsOnceLoadedAndIsRequestedAgain()
 	{
 		Ads.ShowInterstial();
 		Run("wait 0.2");
@@ -100,7 +100,7 @@ public class AdsTests : Scene
 	[InlineData("FailedToLoad", false, true)]
 	[InlineData("Closed", false, true)]
 	[InlineData("Rewarded", true, true)]
-	public void A5_RewardVideoUpkeep(string handler, bool reward, bool requested)
+	public void RewardVideoUpkeep(string handler, bool reward, bool requested)
 	{
 		Open(online: false);
 		Run("online on");

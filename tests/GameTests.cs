@@ -16,7 +16,7 @@ public class GameTests : Scene
 	static Done_PlayerController Ship { get { return Program.Find<Done_PlayerController>(); } }
 
 	[Fact]
-	public void G1_FireSpawnsAShotEachFireRate()
+	public void FireSpawnsAShotEachFireRate()
 	{
 		Run("fire on");
 		Run("wait 1");
@@ -43,7 +43,7 @@ public class GameTests : Scene
 	}
 
 	[Fact]
-	public void G2_DragMovesAndRollsTheShip()
+	public void DragMovesAndRollsTheShip()
 	{
 		Ship.GetComponent<Rigidbody>().velocity = new Vector3(1, 0, 0);
 		Run("drag 5 2.5");
@@ -65,7 +65,7 @@ public class GameTests : Scene
 	}
 
 	[Fact]
-	public void G3_PickupsRaiseTheShip()
+	public void PickupsRaiseTheShip()
 	{
 		Run("hit MoreBullet");
 		Assert.Equal(1, game.moreBullet);
@@ -99,7 +99,7 @@ public class GameTests : Scene
 	}
 
 	[Fact]
-	public void G4_PickupChangesTheShip()
+	public void PickupChangesTheShip()
 	{
 		Ship.transform.position = new Vector3(2, 0, 1);
 		for (int n = 10; n > 0; n--)
@@ -121,7 +121,7 @@ public class GameTests : Scene
 	}
 
 	[Fact]
-	public void G5_ShieldTimesOut()
+	public void ShieldTimesOut()
 	{
 		Run("hit GetCover");
 		Run("wait 6.9");
@@ -132,7 +132,7 @@ public class GameTests : Scene
 	}
 
 	[Fact]
-	public void G6_FirstBulletDropsAReward()
+	public void FirstBulletDropsAReward()
 	{
 		var plane = Program.Find<RewardPlane>();
 		Func<GameObject> dropped = () => Assert.Single(Engine.objects, go => go.activeInHierarchy && plane.reward.Any(r => r.tag == go.tag));

@@ -14,7 +14,7 @@ public class MenuTests : Scene
 	}
 
 	[Fact]
-	public void M1_MenuOpensFromThePrefs()
+	public void MenuOpensFromThePrefs()
 	{
 		Time.timeScale = 0;
 		AudioListener.pause = true;
@@ -39,7 +39,7 @@ public class MenuTests : Scene
 	}
 
 	[Fact]
-	public void M2_PlayShowsTheSavedShip()
+	public void PlayShowsTheSavedShip()
 	{
 		Run("click PlayClick");
 		Assert.Equal(new[] { true, false, false, false }, Menu.playerShip.Select(ship => ship.activeSelf));
@@ -48,7 +48,7 @@ public class MenuTests : Scene
 	}
 
 	[Fact]
-	public void M3_BrowseShowsTheShipAndItsPrice()
+	public void BrowseShowsTheShipAndItsPrice()
 	{
 		Run("click Next");
 		Assert.Equal(new[] { false, true, false, false }, Menu.playerShip.Select(ship => ship.activeSelf));
@@ -79,7 +79,7 @@ public class MenuTests : Scene
 	}
 
 	[Fact]
-	public void M4_BuyPaysForTheShip()
+	public void BuyPaysForTheShip()
 	{
 		PlayerPrefs.SetInt("Score", 600);
 		Run("click Next");
@@ -103,7 +103,7 @@ public class MenuTests : Scene
 	}
 
 	[Fact]
-	public void M5_SelectSavesAnOwnedShip()
+	public void SelectSavesAnOwnedShip()
 	{
 		PlayerPrefs.SetInt("Buy1", 1);
 		Run("click Next");
@@ -125,7 +125,7 @@ public class MenuTests : Scene
 	}
 
 	[Fact]
-	public void M6_SoundOffAndOn()
+	public void SoundOffAndOn()
 	{
 		Run("click Soundoff");
 		Assert.True(PlayerPrefs.GetInt("Sound") == 1 && AudioListener.pause);
@@ -134,14 +134,14 @@ public class MenuTests : Scene
 	}
 
 	[Fact]
-	public void M7_EscapeQuits()
+	public void EscapeQuits()
 	{
 		Run("key escape");
 		Assert.True(Application.quitting);
 	}
 
 	[Fact]
-	public void M8_LevelLoadsTheGameAndKeepsTheAds()
+	public void LevelLoadsTheGameAndKeepsTheAds()
 	{
 		var ads = AdmobManager.Instance;
 		var menu = Menu.gameObject;
@@ -154,7 +154,7 @@ public class MenuTests : Scene
 	}
 
 	[Fact]
-	public void M9_RewardVideoPaysScore()
+	public void RewardVideoPaysScore()
 	{
 		Run("click Next");
 		Run("click Buy");
